@@ -1,0 +1,34 @@
+using Data;
+using UnityEngine;
+using VoxelEditor.JALLELIXTools;
+
+namespace VoxelEditor.Util
+{
+    public static class VoxelUtil
+    {
+        public static Vector3Int UnityPositionToVoxelPosition(Vector3 pos)
+        {
+            Vector3 offset = 0.5f * (Vector3) Configuration.Instance.Settings.GridDimension;
+            Vector3 p = pos / Configuration.Instance.Settings.VoxelScale + offset - Vector3.one / 2;
+
+            return new Vector3Int((int) p.x, (int) p.y, (int) p.z);
+        }
+
+
+        public static Vector3 VoxelPositionToUnityPosition(Vector3Int pos)
+        {
+            Vector3 offset = 0.5f * (Vector3) Configuration.Instance.Settings.GridDimension;
+            var center = offset;
+            center = offset;
+
+            return (Vector3) pos * Configuration.Instance.Settings.VoxelScale - center + Vector3.one / 2;
+        }
+
+        public static bool IsValidVoxelPosition(Vector3Int pos, Vector3Int gridDimension)
+        {
+            return pos.x >= 0 && pos.x < gridDimension.x
+                              && pos.y >= 0 && pos.y < gridDimension.y
+                              && pos.z >= 0 && pos.z < gridDimension.z;
+        }
+    }
+}

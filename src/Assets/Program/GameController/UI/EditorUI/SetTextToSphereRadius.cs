@@ -1,0 +1,22 @@
+using TMPro;
+using UnityEngine;
+
+namespace UI.EditorUI
+{
+    public class SetTextToSphereRadius : MonoBehaviour
+    {
+        private TMP_Text text;
+        private Data.EditorConfig config;
+
+        private void Start()
+        {
+            text = GetComponent<TMP_Text>();
+            config = Data.Configuration.Instance.EditorConfig;
+        }
+
+        private void Update()
+        {
+            text.text = config.sphereShapeRadius.ToString();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using Attributes;
+using UI;
+using UnityEngine;
+
+public class Hierarchy : MonoBehaviour
+{
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace UI.MainMenu
+{
+    public class Quit : MonoBehaviour
+    {
+        public void QuitApplication()
+        {
+            Application.Quit();
+        }
+    }
+}

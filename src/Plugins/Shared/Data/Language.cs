@@ -1,0 +1,7 @@
+namespace Data {
+    public enum Language
+    {
+        GERMAN,
+        ENGLISH
+    } 
+}

@@ -1,0 +1,4 @@
+public interface IProgressReceiver
+{
+    void Receive(float f);
+}

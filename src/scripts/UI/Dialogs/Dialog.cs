@@ -1,0 +1,16 @@
+namespace UI.Dialogs
+{
+    public enum DialogButtonType
+    {
+        OK,
+        CANCEL,
+        OK_AND_CANCEL
+    }
+
+    public enum DialogType
+    {
+        INFORMATION,
+        WARNING,
+        ERROR
+    }
+}

@@ -1,0 +1,67 @@
+using Data;
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace VoxelEditor
+{
+    public class VoxelGridView : MonoBehaviour
+    {
+        protected Configuration configuration;
+        
+        [SerializeField] protected GameObject voxelMeshViewPrefab;
+        [SerializeField] protected GameObject voxelColliderPrefab;
+
+        [SerializeField] protected VoxelMesh voxelMesh;
+
+        private void Awake()
+        {
+            voxelMesh = new VoxelMesh();
+            configuration = Configuration.Instance;
+        }
+
+        public virtual void CreateCubesFromVoxelGrid(VoxelGrid grid)
+        {
+            DestoryAllCubes();
+
+            for (int x = 0; x < grid.dimension.x; x++)
+            {
+                for (int y = 0; y < grid.dimension.y; y++)
+                {
+                    for (int z = 0; z < grid.dimension.z; z++)
+                    {
+                        if (grid.GetVoxelUnchecked(x, y, z).HasValue)
+                        {
+                            var pos = Util.VoxelUtil.VoxelPositionToUnityPosition(new Vector3Int(x, y, z));
+                            CreateCollider(pos);
+                        }
+                    }
+                }
+            }
+            
+            voxelMesh.UpdateMesh(grid, configuration.Settings.VoxelScale);
+            for (int index = 0; index < voxelMesh.meshs.Count; index++)
+            {
+                foreach (var mesh in voxelMesh.meshs[index])
+                {
+                    var tmp = Instantiate(voxelMeshViewPrefab, Vector3.zero, Quaternion.identity, transform);
+                    tmp.GetComponent<MeshFilter>().sharedMesh = mesh;
+                    tmp.GetComponent<MeshRenderer>().sharedMaterial = voxelMesh.materials[index];
+                }
+            }
+        }
+
+        private void DestoryAllCubes()
+        {
+            foreach (Transform cube in transform)
+            {
+                Destroy(cube.gameObject);
+            }
+        }
+
+        private void CreateCollider(Vector3 cubePos)
+        {
+            var tmp = Instantiate(voxelColliderPrefab, cubePos, Quaternion.identity, transform);
+            tmp.transform.localScale *= configuration.Settings.VoxelScale;
+        }
+    }
+}
