@@ -1,9 +1,6 @@
 using UnityEngine;
 using Newtonsoft.Json;
-using DefaultNamespace;
-using SimpleJSON;
 using Vector3 = UnityEngine.Vector3;
-using Logger = JALLELIX.Toolut.Logger;
 using Quaternion = UnityEngine.Quaternion;
 
 

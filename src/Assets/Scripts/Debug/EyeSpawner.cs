@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.XR.ARFoundation;
 using UnityEngine.XR.ARSubsystems;
-using UnityEngine.XR;
 using TalreVan;
 using TMPro;
 

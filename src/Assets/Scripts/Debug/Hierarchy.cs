@@ -1,4 +1,3 @@
-using Attributes;
 using UI;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using TMPro;
 using UnityEngine.UI;
 using UI;
 using Data;
-using IO.Converter;
 using Newtonsoft.Json;
 using Application = UnityEngine.Application;
 using Vector3 = UnityEngine.Vector3;

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Data;
 using UI;
-using IO.Converter;
 using Newtonsoft.Json;
 using Application = UnityEngine.Application;
 

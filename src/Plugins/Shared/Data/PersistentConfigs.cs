@@ -1,9 +1,7 @@
 using Data;
 using Newtonsoft.Json;
-using SimpleJSON;
 using UnityEngine;
 using Formatting = Newtonsoft.Json.Formatting;
-using Logger = JALLELIX.Toolut.Logger;
 namespace Data
 {
     public enum SoundType

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using DefaultNamespace;
 using Newtonsoft.Json;
-using SimpleJSON;
 using UnityEngine;
-using Logger = JALLELIX.Toolut.Logger;
 
 
 namespace Data

@@ -4,7 +4,6 @@ using VoxelEditor.Actions;
 using UI.Dialogs;
 using UI.Elements;
 using Newtonsoft.Json;
-using UnityEngine.Networking;
 using Debug = UnityEngine.Debug;
 using Logging;
 using Serilog;

@@ -2,7 +2,7 @@ using System;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
-using VoxelEditor.UI.Effects;
+using UI.Effects;
 
 namespace VoxelEditor.Tutorial
 {
