@@ -21,7 +21,7 @@ public class TutorialTaskManager : MonoBehaviour
     
     private void Awake()
     {
-        task = JsonConvert.DeserializeObject<CompositeTask>(tasks.text, new JsonSerializerSettings
+        task = Data.Configuration.Instance.ProjectConfig.selectedTutorial ?? JsonConvert.DeserializeObject<CompositeTask>(tasks.text, new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.All
         });

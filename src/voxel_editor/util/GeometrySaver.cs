@@ -90,7 +90,7 @@ namespace VoxelEditor.Util
             
             var dateTemplate = DateTime.Now.ToString("dd-MM-yyyy_HHmmss");
             
-            SaveAsVoxel(configuration.ProjectConfig.AutoSavePath + "\\Autosave_" + dateTemplate + ".ebiv",false);
+            SaveAsVoxel(configuration.ProjectConfig.AutoSavePath + "/Autosave_" + dateTemplate + ".ebiv",false);
         }
 
         [ContextMenu("UploadModle")]
@@ -146,8 +146,8 @@ namespace VoxelEditor.Util
             var voxelMeshToObj = ObjExporter.VoxelMeshToObj(voxelMesh, filename, configuration.ProjectConfig.ModelName);
             var materialsToString = ObjExporter.MaterialsToString(voxelMesh.materials.ToArray());
             
-            File.WriteAllText(directory + @"\" + filename + ".obj", voxelMeshToObj);
-            File.WriteAllText(directory + @"\" + filename + ".mtl", materialsToString);
+            File.WriteAllText(directory + "/" + filename + ".obj", voxelMeshToObj);
+            File.WriteAllText(directory + "/" + filename + ".mtl", materialsToString);
             
             UI.Dialogs.Dialog exportFinishedDialog = new UI.Dialogs.Dialog(UI.Dialogs.DialogType.INFORMATION, UI.Dialogs.DialogButtonType.OK_AND_CANCEL);
             exportFinishedDialog.OnOk += () => GUIUtility.systemCopyBuffer = directory;
