@@ -30,6 +30,7 @@ namespace Tests
         {
             Dir = Directory.CreateTempSubdirectory("voxel-test").FullName;
             Environment.SetEnvironmentVariable("HOME", Dir); // Screenshot writes under the user's pictures
+            Directory.CreateDirectory(Dir + "/Pictures");
             Player.Reset();
             Player.SetDataPaths(Dir + "/data", Dir + "/app");
             Player.SetScreen(1920, 1080);
