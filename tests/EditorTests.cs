@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using BackendServices;
 using Data;
 using Example;
@@ -50,10 +49,6 @@ namespace Tests
         }
 
         protected static bool Interactable(string button) => Find<Button>(button).interactable;
-
-        // the next start reads the configuration from disk again
-        protected static void Restart() =>
-            typeof(Configuration).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 
     public class EditorTests : EditorTest

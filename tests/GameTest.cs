@@ -34,7 +34,7 @@ namespace Tests
             Player.Reset();
             Player.SetDataPaths(Dir + "/data", Dir + "/app");
             Player.SetScreen(1920, 1080);
-            SetStatic(typeof(Configuration), "instance", null);
+            Restart();
             SetStatic(typeof(VoxelEditor.JALLELIXTools.VoxelTool), "actionManager", null);
             Authentication.CurrentUser = null;
             Scenes.Register();
@@ -58,6 +58,9 @@ namespace Tests
                 return server;
             }
         }
+
+        // forgets the configuration, as a new start of the game does: settings and flags are read from disk again
+        protected static void Restart() => SetStatic(typeof(Configuration), "instance", null);
 
         private static void SetStatic(Type type, string name, object value) =>
             type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
