@@ -86,6 +86,8 @@ namespace Tests
             return s;
         }
 
+        protected static string T(string key) => Util.I18N.Instance.GetString(key);
+
         protected static T Find<T>(string name) => Scenes.Find(name).GetComponent<T>();
 
         protected static VoxelGrid Grid => Object.FindObjectOfType<VoxelGridController>().Grid;

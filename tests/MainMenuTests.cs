@@ -4,6 +4,7 @@ using System.Linq;
 using BackendServices;
 using BackendServices.Data;
 using Data;
+using Example;
 using GoogleServices.FirebaseAuthentication;
 using Newtonsoft.Json;
 using TMPro;
@@ -21,10 +22,6 @@ namespace Tests
     public class MainMenuTests : GameTest
     {
         string Projects => Dir + "/data/Projects";
-
-        static string T(string key) => I18N.Instance.GetString(key);
-
-        static GameObject Obj(string name) => Find<Transform>(name).gameObject;
 
         static string Model(params Vector3Int[] at)
         {
@@ -114,10 +111,10 @@ namespace Tests
             Load("MainMenuV3");
             Do("click ProjectsTab");
             Assert.Equal(new[] { "D", "C", "B" }, Titles());
-            Assert.False(Obj("ProjectsPrev").activeSelf);
+            Assert.False(Scenes.Find("ProjectsPrev").activeSelf);
             Do("click ProjectsNext");
             Assert.Equal(new[] { "A" }, Titles());
-            Assert.False(Obj("ProjectsNext").activeSelf);
+            Assert.False(Scenes.Find("ProjectsNext").activeSelf);
             Do("click ProjectsPrev");
             Assert.Equal(new[] { "D", "C", "B" }, Titles());
         }
@@ -130,9 +127,9 @@ namespace Tests
             Load("MainMenuV3");
             Do("click LibraryTab");
             Assert.Equal(names.Reverse(), Titles());
-            Assert.Equal(2, Obj("LibraryRows").transform.childCount);
+            Assert.Equal(2, Scenes.Find("LibraryRows").transform.childCount);
             Do("click LibraryDown");
-            Assert.Equal((200f, true, false), (Find<RectTransform>("LibraryRows").anchoredPosition.y, Obj("LibraryUp").activeSelf, Obj("LibraryDown").activeSelf));
+            Assert.Equal((200f, true, false), (Find<RectTransform>("LibraryRows").anchoredPosition.y, Scenes.Find("LibraryUp").activeSelf, Scenes.Find("LibraryDown").activeSelf));
             Sort("Library", 1);
             Assert.Equal(names, Titles());
             Sort("Library", 2);
@@ -240,7 +237,7 @@ namespace Tests
         {
             Load("MainMenuV3");
             Do("click FeedbackTab");
-            Assert.Equal((true, false), (Obj("FeedbackPanel").activeSelf, Obj("CreateProjectPanel").activeSelf));
+            Assert.Equal((true, false), (Scenes.Find("FeedbackPanel").activeSelf, Scenes.Find("CreateProjectPanel").activeSelf));
             Assert.Contains("scene: TutorialEditorV2", Do("click TutorialEditorButton"));
             Assert.Contains("scene: MainMenuV3", Do("click TutorialExitButton"));
             Assert.Contains("log: Application.Quit", Do("click QuitButton"));

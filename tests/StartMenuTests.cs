@@ -1,19 +1,15 @@
 using System;
+using Example;
 using GoogleServices.FirebaseAuthentication;
 using TMPro;
 using UnityEngine;
-using Util;
 using Xunit;
 
 namespace Tests
 {
     public class StartMenuTests : GameTest
     {
-        static string T(string key) => I18N.Instance.GetString(key);
-
         static string Dialog(string title, string text) => "dialog: " + T(title) + " | " + T(text);
-
-        static GameObject Obj(string name) => Find<Transform>(name).gameObject;
 
         string Register(string email, string password, string password2) =>
             Do("click RegisterTab", "type RegisterEmail " + email, "type RegisterPassword " + password,
@@ -34,7 +30,7 @@ namespace Tests
             Assert.Equal("", Find<TMP_InputField>("RegisterEmail").text);
             Authentication.SignIn(email, "secret1");
             Do("click OkButton");
-            Assert.Equal((true, false), (Obj("LoginPanel").activeSelf, Obj("RegisterPanel").activeSelf));
+            Assert.Equal((true, false), (Scenes.Find("LoginPanel").activeSelf, Scenes.Find("RegisterPanel").activeSelf));
         }
 
         [Fact]
@@ -55,7 +51,7 @@ namespace Tests
             var o = LogIn(email, "secret1");
             Assert.Contains(Dialog("licence_dialog_title", "licence_dialog_text_non"), o);
             Assert.NotNull(Authentication.CurrentUser);
-            Assert.Equal(T("licence_dialog_free"), Obj("CancelButtonLabel").GetComponent<TMP_Text>().text);
+            Assert.Equal(T("licence_dialog_free"), Scenes.Find("CancelButtonLabel").GetComponent<TMP_Text>().text);
             o = Do("click CancelButton", "wait 1");
             Assert.Contains(Dialog("error_title", "licence/free-not-available"), o);
             Assert.DoesNotContain("MainMenuV3", o);

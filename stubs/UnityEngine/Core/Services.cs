@@ -14,10 +14,9 @@ namespace UnityEngine
     public static class Input
     {
         static Vector2 position;
-        static bool target, pressed, released, held, down, up;
+        static bool target, pressed, released, down, up;
 
         public static Vector3 mousePosition => new Vector3(position.x, position.y, 0);
-        public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
 
@@ -31,14 +30,14 @@ namespace UnityEngine
 
         internal static void NextFrame()
         {
-            down = pressed; up = released; held = target;
+            down = pressed; up = released;
             pressed = released = false;
         }
 
         internal static void Clear()
         {
             position = Vector2.zero;
-            target = pressed = released = held = down = up = false;
+            target = pressed = released = down = up = false;
         }
     }
 
