@@ -22,6 +22,7 @@ namespace Tests
         public void RegisterNewUser()
         {
             Load("StartMenuV3");
+            Assert.False(Scenes.Find("LoginPanel").activeSelf); // a first start shows only the tabs
             var email = Guid.NewGuid().ToString("N") + "@example.com";
             var links = Server.VerificationLinks.Count;
             var o = Register(email, "secret1", "secret1");
@@ -31,6 +32,10 @@ namespace Tests
             Authentication.SignIn(email, "secret1");
             Do("click OkButton");
             Assert.Equal((true, false), (Scenes.Find("LoginPanel").activeSelf, Scenes.Find("RegisterPanel").activeSelf));
+            // a later start on the same data folder shows the login form once the register view was opened
+            Restart();
+            Load("StartMenuV3");
+            Assert.True(Scenes.Find("LoginPanel").activeSelf);
         }
 
         [Fact]
@@ -52,7 +57,9 @@ namespace Tests
             Assert.Contains(Dialog("licence_dialog_title", "licence_dialog_text_non"), o);
             Assert.NotNull(Authentication.CurrentUser);
             Assert.Equal(T("licence_dialog_free"), Scenes.Find("CancelButtonLabel").GetComponent<TMP_Text>().text);
-            o = Do("click CancelButton", "wait 1");
+            Assert.Contains("url: https://www.shop.example/", Do("click OkButton"));
+            Assert.Equal("StartMenuV3", Player.SceneName);
+            o = Do("click LoginButton", "click CancelButton", "wait 1");
             Assert.Contains(Dialog("error_title", "licence/free-not-available"), o);
             Assert.DoesNotContain("MainMenuV3", o);
             Assert.Equal("StartMenuV3", Player.SceneName);

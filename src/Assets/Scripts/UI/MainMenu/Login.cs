@@ -100,7 +100,7 @@ namespace UI.MainMenu
             dialog.SetCancelBtnText(I18N.Instance.GetString("licence_dialog_free"));
             dialog.SetOkBtnIcon(ToUnicode("E547"));
             dialog.SetCancelBtnIcon(ToUnicode("E53F"));
-            dialog.OnOk += () => { Process.Start("https://www.shop.example/"); };
+            dialog.OnOk += () => { Application.OpenURL("https://www.shop.example/"); };
             dialog.OnCancel += () =>
             {
                 try
@@ -130,7 +130,7 @@ namespace UI.MainMenu
             var dialog = new Dialog(DialogType.WARNING, DialogButtonType.OK_AND_CANCEL);
             dialog.SetOkBtnText(I18N.Instance.GetString("licence_dialog_buy"));
             dialog.SetOkBtnIcon(ToUnicode("E547"));
-            dialog.OnOk += () => { Process.Start("https://www.shop.example/"); };
+            dialog.OnOk += () => { Application.OpenURL("https://www.shop.example/"); };
             dialog.ShowDialog(I18N.Instance.GetString("licence_dialog_title"),
                 I18N.Instance.GetString("licence_dialog_text_expired"), false);
         }

@@ -1,3 +1,4 @@
+using Data;
 using GoogleServices.FirebaseAuthentication;
 using Serilog;
 using TMPro;
@@ -19,6 +20,7 @@ namespace UI.MainMenu
 
         private void OnEnable()
         {
+            Configuration.Instance.Flags.SetFlagState(Flag.REGISTER_VIEW_OPENED);
             email.Select();
         }
 
