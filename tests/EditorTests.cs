@@ -297,6 +297,21 @@ namespace Tests
             Assert.True(cam.position.magnitude < 39.9f);
             Do("click CameraModeButton", "click CameraModeButton");
             Assert.Equal(new Vector3(0, 0, -40), cam.localPosition);
+            // up to the top: Up is spent, Down is usable and brings the camera down
+            for (int i = 0; i < 100; i++) Do("click RotateUpButton");
+            var top = cam.position;
+            Assert.Equal((false, true), (Find<Button>("RotateUpButton").interactable, Find<Button>("RotateDownButton").interactable));
+            Do("click RotateDownButton");
+            Assert.True(cam.position.y < top.y);
+            // locked, the orbit holds (the lock turns the edge movement on: the pointer rests in the middle)
+            Player.SetMouse(new Vector2(960, 540), false);
+            Do("wait 0.03", "click LockCameraButton");
+            top = cam.position;
+            foreach (var b in new[] { "Up", "Down", "Left", "Right" })
+            {
+                Do("click Rotate" + b + "Button");
+                Assert.Equal(top, cam.position);
+            }
         }
 
         [Fact]

@@ -56,6 +56,7 @@ namespace Util {
         }
 
         private void Orbit(Vector3 direction){
+            if(!enabled) return;
             this.sphereCoordinates += direction * this.rotationSpeed * Mathf.Deg2Rad * Time.deltaTime;
             this.sphereCoordinates.y =
                     Mathf.Clamp(this.sphereCoordinates.y, 0.001f, Mathf.PI - 0.001f);
@@ -64,8 +65,8 @@ namespace Util {
             this.transform.position = this.SphereToCartesian(this.sphereCoordinates);
             this.transform.LookAt(this.transform.parent, Vector3.up);
 
-            this.rotateDownButton.interactable = sphereCoordinates.y > 0.001f;
-            this.rotateUpButton.interactable = sphereCoordinates.y < Mathf.PI - 0.001f;
+            this.rotateUpButton.interactable = sphereCoordinates.y > 0.001f;
+            this.rotateDownButton.interactable = sphereCoordinates.y < Mathf.PI - 0.001f;
         }
 
         private Vector3 SphereToCartesian(Vector3 sphere) {
