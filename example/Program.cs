@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using Serilog;
 using Serilog.Core;
 using Serilog.Events;
@@ -16,11 +17,12 @@ namespace Example
 {
     public static class Program
     {
-        public static void Main()
+        // the first scene: StartMenuV3, or the one named (the scenes behind the log in are started directly)
+        public static void Main(string[] args)
         {
             Scenes.Register();
             using var runner = new Runner(Console.Out);
-            runner.Start("StartMenuV3");
+            runner.Start(args.Length > 0 ? args[0] : "StartMenuV3");
             string line;
             while ((line = Console.ReadLine()) != null && runner.Run(line))
             {
@@ -28,7 +30,8 @@ namespace Example
         }
     }
 
-    // One command a line: click <object>, type <input field> <text>, point <x> <y>, wait <seconds>, quit.
+    // One command a line: click <object>, type <input field> <text>, point <x> <y>, wait <seconds>,
+    // menu <object> <item> (a [ContextMenu] item, as Unity's inspector runs it), quit.
     // After each: the log lines and URLs opened, a scene change, the dialogs that opened.
     public class Runner : ILogEventSink, IDisposable
     {
@@ -84,6 +87,10 @@ namespace Example
                 case "wait":
                     Player.RunSeconds(Number(p[1]));
                     break;
+                case "menu":
+                    var owner = Target(p[1]);
+                    if (owner) Menu(owner, p.Length > 2 ? p[2] : "");
+                    break;
                 case "quit":
                     return false;
                 case "":
@@ -97,6 +104,20 @@ namespace Example
         }
 
         static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+        // Unity's inspector: the method marked [ContextMenu(item)] on a component of the object
+        void Menu(GameObject go, string item)
+        {
+            foreach (var c in go.GetComponents<MonoBehaviour>())
+            foreach (var m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (m.GetCustomAttribute<ContextMenu>()?.menuItem == item)
+                {
+                    try { m.Invoke(c, null); }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                    return;
+                }
+            Add("no menu item " + item);
+        }
 
         GameObject Target(string name)
         {

@@ -238,7 +238,7 @@ namespace Tests
             Load("MainMenuV3");
             Do("click FeedbackTab");
             Assert.Equal((true, false), (Scenes.Find("FeedbackPanel").activeSelf, Scenes.Find("CreateProjectPanel").activeSelf));
-            Assert.Contains("scene: TutorialEditorV2", Do("click TutorialEditorButton"));
+            Assert.Contains("scene: TutorialEditorV2", Do("click TutorialsTab", "click TutorialCardButton"));
             Assert.Contains("scene: MainMenuV3", Do("click TutorialExitButton"));
             Assert.Contains("log: Application.Quit", Do("click QuitButton"));
             Assert.True(Player.QuitRequested);

@@ -47,12 +47,11 @@ namespace Tests
         [Fact]
         public void RecordedTutorialRunsAgain()
         {
-            Directory.CreateDirectory(Application.dataPath);
             NewProject();
             Click(C);
             Do("click RemoveToolButton");
             Click(V(15, 15, 14));
-            Find<RecordTutorial>("TutorialRecorder").StopRecord();
+            Do("menu TutorialRecorder StopRecord");
             var recorded = new TextAsset(File.ReadAllText(Application.dataPath + "/TuttoiralTest.json"));
 
             Assert.Contains("scene: TutorialEditorV2", OpenTutorial(recorded));

@@ -140,10 +140,8 @@ namespace Tests
             Assert.Equal(Vector3.one * 1.5f, Find<Transform>("Cursor").localScale);
             Do("point 100 200");
             Assert.Equal(new[] { "click", "press", "release", "click" }, events);
-            var follower = new GameObject("Follower").AddComponent<SetPositionToPointer>();
-            Do("wait 0.01");
             var cam = Camera.main;
-            Assert.Equal(cam.transform.position + cam.ScreenPointToRay(new Vector2(100, 200)).direction, follower.transform.position);
+            Assert.Equal(cam.transform.position + cam.ScreenPointToRay(new Vector2(100, 200)).direction, Find<Transform>("Cursor").position);
         }
 
         [Fact]

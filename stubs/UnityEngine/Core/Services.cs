@@ -64,7 +64,7 @@ namespace UnityEngine
         internal static string data = Path.Combine(Path.GetTempPath(), "VoxelEditor", "data");
 
         public static string persistentDataPath => Directory.CreateDirectory(persistent).FullName;
-        public static string dataPath => data;
+        public static string dataPath => Directory.CreateDirectory(data).FullName;
         public static bool isEditor => true;
         public static void OpenURL(string url) => Player.OpenUrl(url);
         public static void Quit()
