@@ -4,6 +4,7 @@ using Example;
 using TMPro;
 using UI.MainMenu;
 using UnityEngine;
+using UnityEngine.UI;
 using VoxelEditor.Tutorial;
 using Xunit;
 
@@ -34,7 +35,10 @@ namespace Tests
             Assert.Equal(HighlightedFace.NONE, Grid.GetVoxelUnchecked(C).Value.highlightedFace);
             Assert.Equal("Click Button RemoveTool(25.0 %)", Task);
             Assert.True(Interactable("RemoveToolButton"));
-            Do("click RemoveToolButton");
+            Do("wait 0.5");
+            Assert.NotEqual(Color.white, Find<Image>("RemoveToolButton").color); // highlighted
+            Do("click RemoveToolButton", "wait 0.01");
+            Assert.Equal(Color.white, Find<Image>("RemoveToolButton").color);
             Assert.False(Interactable("RemoveToolButton"));
             Assert.Equal("REMOVE Voxel(50.0 %)", Task);
             Click(V(15, 15, 14));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Data;
+using Example;
 using TalreVan;
 using TMPro;
 using UI;
@@ -18,6 +19,7 @@ using UnityEngine.UI;
 using UnityEngine.XR.ARFoundation;
 using UnityEngine.XR.ARSubsystems;
 using Util;
+using VoxelEditor;
 using VoxelEditor.JALLELIXDebug;
 using VoxelEditor.Util;
 using Xunit;
@@ -153,146 +155,130 @@ namespace Tests
             var shown = password.contentType;
             Do("click LoginPasswordVisibility");
             Assert.Equal((ContentType.Standard, ContentType.Password), (shown, password.contentType));
-            var icon = Make<ToggleText>("Icon", t => Label(Set(t, "alternativeText", "\\uE53F")).text = "\\uE547", typeof(TextMeshProUGUI));
-            var sub = Make<ToggleSubmenu>("Submenu");
-            Do("wait 0.01");
-            icon.Toggle();
-            var alternative = Label(icon).text;
-            icon.Toggle();
-            Assert.Equal(("\ue53f", "\ue547"), (alternative, Label(icon).text));
+            Load("EditorV3");
+            var icon = Find<TMP_Text>("LockCameraButtonLabel");
+            Do("click LockCameraButton");
+            var alternative = icon.text;
+            Do("click LockCameraButton");
+            Assert.Equal(("\ue897", "\ue898"), (alternative, icon.text));
+            var sub = Find<ToggleSubmenu>("ShapeTools");
+            Do("click ShapeToolsButton");
             var hidden = !sub.gameObject.activeSelf;
-            sub.Toggle();
+            Do("click ShapeToolsButton");
             sub.Locked = true;
             Assert.True(hidden && !sub.gameObject.activeSelf);
             sub.Locked = false;
             Assert.True(sub.gameObject.activeSelf);
         }
 
-        static T Btn<T>(string name, Action<T> setUp = null) where T : Component
-        {
-            T c = null;
-            Player.Hold(() =>
-            {
-                c = Make(name, setUp, typeof(Image), typeof(Button));
-                Make<TextMeshProUGUI>(name + "Label").transform.SetParent(c.transform, false);
-            });
-            return c;
-        }
-
         [Fact]
         public void SelectionStateAndPressedButtons()
         {
-            Load("StartMenuV3");
-            var said = new List<string>();
-            SelectionHandler Sel(string n) => Btn<SelectionHandler>(n, s =>
-            {
-                (s.OnSelected = new UnityEvent()).AddListener(() => said.Add(n + " on"));
-                (s.OnDeselected = new UnityEvent()).AddListener(() => said.Add(n + " off"));
-            });
-            var a = Sel("A");
-            var b = Sel("B");
-            var state = Btn<ChangeButtonState>("State");
-            Btn<PressedButton>("Pressed", p => (p.OnPress = new UnityEvent()).AddListener(() => said.Add("pressed")));
-            Do("wait 0.01", "click A");
-            Assert.Equal(new[] { "A on", "B off" }, said);
+            Load("EditorV3");
+            SelectionHandler a = Find<SelectionHandler>("AddToolButton"), b = Find<SelectionHandler>("SphereShapeToolButton");
+            Do("wait 0.3");
+            Assert.True(a.IsSelected && Scenes.Find("AddToolButtonBorder").activeSelf);
+            Assert.Equal(1.05f, Scenes.Find("AddToolButtonBorder").transform.localScale.x, 3);
+            Do("click SphereShapeToolButton", "wait 0.3");
+            Assert.Equal((false, true, ToolType.SPHERE_SHAPE), (a.IsSelected, b.IsSelected, Configuration.Instance.EditorConfig.ToolType));
+            Assert.Equal((false, 0.9), (Scenes.Find("AddToolButtonBorder").activeSelf, Math.Round(Scenes.Find("AddToolButtonBorder").transform.localScale.x, 3)));
+            Do("click AddToolButton");
             a.Locked = true;
-            Do("click B");
+            Do("click SphereShapeToolButton");
             Assert.False(a.IsSelected);
             a.Locked = false;
             Assert.True(a.IsSelected && b.IsSelected);
-            Do("click Pressed");
-            Assert.Equal("pressed", said[^1]);
+            var state = Find<ChangeButtonState>("SphereShapeToolButton");
             state.Active = false;
-            Assert.Equal((false, 0.502f), (state.GetComponent<Button>().interactable, Label(state).color.a));
+            Assert.Equal((false, 0.502f, false), (state.GetComponent<Button>().interactable, Label(state).color.a, Scenes.Find("SphereShapeToolButtonBorder").activeSelf));
             state.Active = true;
             Assert.Equal((true, 1f), (state.GetComponent<Button>().interactable, Label(state).color.a));
+            // the keyboard's field, pressed while it is selected, puts the keyboard's caret at its end
+            Load("StartMenuV3");
+            Do("click LoginTab", "type LoginEmail ab", "click KeyLeft", "click KeyLeft", "click LoginEmail");
+            Press("c");
+            Assert.Equal("abc", Email.text);
         }
 
         [Fact]
         public void Effects()
         {
-            Load("StartMenuV3");
-            var highlight = Btn<HighlightButton>("Highlight").GetComponent<Image>();
-            var glow = Make<ButtonGlowEffect>("Glow", null, typeof(RectTransform));
-            var bar = Make<LoadingBarEffect>("Bar", null, typeof(Image));
-            var border = Make<SelectionBorderEffect>("Border").transform;
-            var key = Btn<KeyClickEffect>("KeyEffect").transform;
-            Do("wait 0.5");
-            Assert.NotEqual(Color.white, highlight.color);
-            Object.Destroy(highlight.GetComponent<HighlightButton>());
-            glow.Receive(0.5f);
+            Load("EditorV3");
+            var glow = Find<ButtonGlowEffect>("AddToolButtonGlow");
+            var bar = Find<LoadingBarEffect>("SaveButtonProgress");
+            glow.Receive(0.5f); // what the cursor hands on to the receivers under the pointer
             bar.Receive(0.5f);
             Do("wait 0.01");
-            Assert.Equal((Color.white, 0.5f, 0.5f), (highlight.color, glow.transform.localScale.x, bar.GetComponent<Image>().fillAmount));
+            Assert.Equal((0.5f, 0.5f), (glow.transform.localScale.x, bar.GetComponent<Image>().fillAmount));
             Do("wait 0.3");
             Assert.Equal((0f, 0f), (glow.transform.localScale.x, bar.GetComponent<Image>().fillAmount));
-            border.GetComponent<SelectionBorderEffect>().Show();
-            Do("wait 0.5");
-            Assert.Equal(1.05f, border.localScale.x, 3);
-            border.GetComponent<SelectionBorderEffect>().Hide();
-            Do("wait 0.5");
-            Assert.Equal((0.9, false), (Math.Round(border.localScale.x, 3), border.gameObject.activeSelf));
-            Do("click KeyEffect", "wait 0.2");
+            Load("StartMenuV3");
+            var key = Scenes.Find("KeyEnter").transform;
+            Do("click KeyEnter", "wait 0.2");
             Assert.InRange(key.localScale.x, 0.85f, 0.95f);
             Do("wait 0.3");
             Assert.Equal(1f, key.localScale.x, 3);
         }
 
-        static string Resolution(int width, int height)
-        {
-            Player.SetScreen(width, height);
-            return Label(Make<SetScreenResolution>("Resolution", r => Set(r, "supportedAspectRatios", new[] { new Vector2(16, 9), new Vector2(4, 3) }, "debug", Label(r)),
-                typeof(TextMeshProUGUI))).text + " " + Screen.width;
-        }
-
         [Fact]
         public void LayoutAndElements()
         {
-            Load("StartMenuV3");
-            var grid = Make<FlexGridLayout>("Grid", g => ((RectTransform)g.transform).sizeDelta = new Vector2(200, 200));
-            for (int i = 0; i < 4; i++) Make<RectTransform>("Cell" + i).SetParent(grid.transform, false);
-            grid.CalculateLayoutInputHorizontal();
+            Load("MainMenuV3");
+            Do("click TutorialsTab");
+            var grid = Find<FlexGridLayout>("TutorialsCards");
+            for (int i = 0; i < 3; i++) Make<RectTransform>("Cell" + i).SetParent(grid.transform, false);
+            grid.CalculateLayoutInputHorizontal(); // Unity's layout pass
             var cell = (RectTransform)grid.transform.GetChild(3);
-            Assert.Equal((new Vector2(100, 100), new Vector2(150, -150)), (cell.sizeDelta, cell.anchoredPosition));
-            var onCircle = Make<RectTransform>("OnCircle", c => Set(c.gameObject.AddComponent<PositionOnCircle>(), "angle", 90));
-            onCircle.SetParent(grid.transform, false);
-            var slider = Make<Slider>("Slider", s => s.maxValue = 10);
-            var label = Make<ChangeSliderValue>("Value", c => Set(c, "slider", slider, "valueLabel", Label(c)), typeof(TextMeshProUGUI));
-            var mask = Make<RaycastMask>("Mask", m => m.GetComponent<Image>().sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero));
-            Do("wait 0.01");
-            Assert.Equal((0, 100), ((int)Math.Round(onCircle.anchoredPosition.x), (int)Math.Round(onCircle.anchoredPosition.y)));
-            label.ChangeValue(2.5f);
-            Assert.Equal("2.5", Label(label).text);
+            Assert.Equal((new Vector2(50, 50), new Vector2(75, -75)), (cell.sizeDelta, cell.anchoredPosition));
+            var marker = Find<RectTransform>("CursorMarker90");
+            Assert.Equal((0, 50), ((int)Math.Round(marker.anchoredPosition.x), (int)Math.Round(marker.anchoredPosition.y)));
+            Do("click SettingsTab");
+            var cursorScale = Find<Slider>("CursorScaleSlider");
+            Do("click CursorScaleSliderPlus");
+            Assert.Equal((110f, "110"), (cursorScale.value, Find<TMP_Text>("CursorScaleSliderValue").text));
+            Do("click CursorScaleSliderMinus", "click CursorScaleSliderMinus");
+            Assert.Equal("90", Find<TMP_Text>("CursorScaleSliderValue").text);
+
+            var red = Configuration.Instance.EditorConfig.startMaterial;
+            red.color = new Color(1, 0, 0);
+            Load("TutorialEditorV2");
+            Assert.Equal(red.color, Find<Image>("MaterialSwatch").color);
+            var mask = Find<RaycastMask>("TutorialOverlay");
+            mask.GetComponent<Image>().sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
             Assert.True(mask.IsRaycastLocationValid(new Vector2(10, 10), null));
-            var red = new Material(Resources.Load<Material>("Materials/White")) { color = new Color(1, 0, 0) };
-            var sprite = Make<SetSpriteColor>("Sprite", s => Set(s, "material", red), typeof(Image));
-            typeof(SetSpriteColor).GetMethod("OnValidate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sprite, null); // the editor's
-            Assert.Equal(red.color, sprite.GetComponent<Image>().color);
-            var cutout = Make<CutoutMask>("Cutout");
+            var cutout = Find<CutoutMask>("TutorialOverlay");
             Assert.NotSame(cutout.material, cutout.materialForRendering);
             Assert.Equal("1333:1000 1333", Resolution(1000, 1000));
             Assert.Equal("1920:1080 1920", Resolution(1920, 1080));
         }
 
+        string Resolution(int width, int height)
+        {
+            Player.SetScreen(width, height);
+            Load("StartMenuV3");
+            return Find<TMP_Text>("ResolutionDebug").text + " " + Screen.width;
+        }
+
         [Fact]
         public void DebugViews()
         {
-            Load("StartMenuV3");
-            var view = Make<InputDebug>("InputDebug", d => Set(d, "debugText", Label(d)), typeof(TextMeshProUGUI), typeof(InputControllerDebug));
-            Assert.Contains("log: ActiveInputProvider: ", Do("point 100 200"));
-            Assert.Contains("Last Click Position: (100.0, 200.0)", Label(view).text);
-            var eye = Make<Transform>("Eye").gameObject;
-            EyeSpawner Spawner() => Make<EyeSpawner>("Face", s => { s.eyePrefab = eye; s.debugText = Label(s); }, typeof(ARFace), typeof(TextMeshProUGUI));
-            Assert.Equal("Eye Tracking not supported", Spawner().debugText.text);
-            Make<ARFaceManager>("FaceManager", m => m.subsystem = new XRFaceSubsystem(true));
-            var spawner = Spawner();
-            Assert.Equal("Eye Tracking supported", spawner.debugText.text);
+            Assert.Contains("log: ActiveInputProvider: ", Load("EditorV3"));
+            Do("point 100 200", "wait 0.01"); // the text is written the frame after
+            var text = Find<TMP_Text>("InputDebugText").text;
+            Assert.Contains("Current Position: (100.0, 200.0)", text);
+            Assert.Contains("Last Click Position: (100.0, 200.0)", text);
+            Assert.Equal("Eye Tracking not supported", Find<TMP_Text>("EyeTrackingText").text);
+            Find<ARFaceManager>("ARFaceManager").subsystem = new XRFaceSubsystem(true);
+            var face = Scenes.Find("ARFace");
+            face.SetActive(false);
+            face.SetActive(true);
+            Assert.Equal("Eye Tracking supported", Find<TMP_Text>("EyeTrackingText").text);
             Transform left = Make<Transform>("Left"), right = Make<Transform>("Right");
             ARSession.state = ARSessionState.SessionTracking;
-            spawner.GetComponent<ARFace>().Track(TrackingState.Tracking, left, right, Make<Transform>("Fixation"));
+            face.GetComponent<ARFace>().Track(TrackingState.Tracking, left, right, Make<Transform>("Fixation"));
             ARSession.state = ARSessionState.None;
             Assert.True(left.GetChild(0).gameObject.activeSelf && right.GetChild(0).gameObject.activeSelf);
-            spawner.GetComponent<ARFace>().Track(TrackingState.Limited, left, right, left);
+            face.GetComponent<ARFace>().Track(TrackingState.Limited, left, right, left);
             Assert.False(left.GetChild(0).gameObject.activeSelf);
         }
 

@@ -44,7 +44,8 @@ namespace UnityEngine
                 if (!go.destroyed && go.transform.parent == null) { Sleep(go); Kill(go); }
             objects.Clear(); behaviours.Clear(); startQueue.Clear(); toDestroy.Clear(); coroutines.Clear(); timers.Clear();
             SceneName = name;
-            Hold(build);
+            // Unity's editor (Application.isEditor) calls OnValidate on the loaded scene's behaviours, before their Awake
+            Hold(() => { build(); foreach (var mb in behaviours.ToArray()) Call(mb, "OnValidate"); });
         }
 
         public static void Hold(Action create)
