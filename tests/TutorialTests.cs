@@ -5,7 +5,6 @@ using TMPro;
 using UI.MainMenu;
 using UnityEngine;
 using UnityEngine.UI;
-using VoxelEditor.Tutorial;
 using Xunit;
 
 namespace Tests
