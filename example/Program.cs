@@ -58,46 +58,54 @@ namespace Example
         public bool Run(string line)
         {
             var p = line.Trim().Split(' ', 3);
-            switch (p[0])
+            try
             {
-                case "click":
-                    var go = Target(p[1]);
-                    if (go)
-                    {
-                        EventSystem.current.Click(go);
+                switch (p[0])
+                {
+                    case "click":
+                        var go = Target(p[1]);
+                        if (go)
+                        {
+                            EventSystem.current.Click(go);
+                            Player.RunFrame();
+                        }
+                        break;
+                    case "type":
+                        var field = Target(p[1])?.GetComponent<TMP_InputField>();
+                        if (field)
+                        {
+                            EventSystem.current.Click(field.gameObject);
+                            field.text = p.Length > 2 ? p[2] : "";
+                            Player.RunFrame();
+                        }
+                        break;
+                    case "point":
+                        var at = new Vector2(Number(p[1]), Number(p[2]));
+                        Player.SetMouse(at, true);
                         Player.RunFrame();
-                    }
-                    break;
-                case "type":
-                    var field = Target(p[1])?.GetComponent<TMP_InputField>();
-                    if (field)
-                    {
-                        EventSystem.current.Click(field.gameObject);
-                        field.text = p.Length > 2 ? p[2] : "";
+                        Player.SetMouse(at, false);
                         Player.RunFrame();
-                    }
-                    break;
-                case "point":
-                    var at = new Vector2(Number(p[1]), Number(p[2]));
-                    Player.SetMouse(at, true);
-                    Player.RunFrame();
-                    Player.SetMouse(at, false);
-                    Player.RunFrame();
-                    break;
-                case "wait":
-                    Player.RunSeconds(Number(p[1]));
-                    break;
-                case "menu":
-                    var owner = Target(p[1]);
-                    if (owner) Menu(owner, p.Length > 2 ? p[2] : "");
-                    break;
-                case "quit":
-                    return false;
-                case "":
-                    return true;
-                default:
-                    Add("unknown command: " + line);
-                    break;
+                        break;
+                    case "wait":
+                        Player.RunSeconds(Number(p[1]));
+                        break;
+                    case "menu":
+                        var owner = Target(p[1]);
+                        if (owner) Menu(owner, p.Length > 2 ? p[2] : "");
+                        break;
+                    case "quit":
+                        return false;
+                    case "":
+                        return true;
+                    default:
+                        Add("unknown command: " + line);
+                        break;
+                }
+            }
+            // a command without all its arguments
+            catch (IndexOutOfRangeException)
+            {
+                Add("missing argument: " + line);
             }
             Report();
             return !Player.QuitRequested;

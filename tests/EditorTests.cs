@@ -354,6 +354,11 @@ namespace Tests
             Do("click ResumeButton", "wait 0.5");
             Assert.False(Scenes.Find("PauseMenu").activeSelf);
             Assert.True(move.enabled);
+            // opened again while it closes, it stays open
+            Do("click PauseButton", "click ResumeButton", "click PauseButton", "wait 0.5");
+            Assert.True(Scenes.Find("PauseMenu").activeSelf);
+            Assert.False(move.enabled);
+            Do("click ResumeButton", "wait 0.5");
             Assert.Contains("log: Application.Quit", Do("click PauseButton", "click ExitButton"));
             Assert.Contains("scene: MainMenuV3", Do("click MainMenuButton"));
         }

@@ -138,6 +138,7 @@ namespace Tests
             Assert.Equal(Vector3.one * 1.5f, Find<Transform>("Cursor").localScale);
             Do("point 100 200");
             Assert.Equal(new[] { "click", "press", "release", "click" }, events);
+            Assert.Contains("missing argument: point 100", Do("point 100"));
             var cam = Camera.main;
             Assert.Equal(cam.transform.position + cam.ScreenPointToRay(new Vector2(100, 200)).direction, Find<Transform>("Cursor").position);
         }
@@ -189,6 +190,14 @@ namespace Tests
             Assert.Equal((false, 0.502f, false), (state.GetComponent<Button>().interactable, Label(state).color.a, Scenes.Find("SphereShapeToolButtonBorder").activeSelf));
             state.Active = true;
             Assert.Equal((true, 1f), (state.GetComponent<Button>().interactable, Label(state).color.a));
+            // a locked handler, clicked, leaves the selection; a border shown while it hides stays shown
+            Do("click AddToolButton");
+            b.Locked = true;
+            Do("click SphereShapeToolButton");
+            Assert.True(a.IsSelected);
+            b.Locked = false;
+            Do("click SphereShapeToolButton", "click AddToolButton", "wait 0.3");
+            Assert.True(Scenes.Find("AddToolButtonBorder").activeSelf);
             // the keyboard's field, pressed while it is selected, puts the keyboard's caret at its end
             Load("StartMenuV3");
             Do("click LoginTab", "type LoginEmail ab", "click KeyLeft", "click KeyLeft", "click LoginEmail");

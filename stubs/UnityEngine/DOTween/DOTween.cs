@@ -26,7 +26,7 @@ namespace DG.Tweening
 
     public class Tweener : Tween
     {
-        private readonly Object target;
+        internal readonly Object target;
         private readonly float duration;
         private readonly Func<Action<float>> start;
         private Action<float> set;
@@ -123,6 +123,9 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
+        // kills the running tweens of the target, without their onComplete
+        public static int DOKill(this Component target) => DOTween.running.RemoveAll(t => t is Tweener w && w.target == target);
+
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, duration, () =>

@@ -36,6 +36,11 @@ public class EyeSpawner : MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        face.updated -= OnFaceUpdated;
+    }
+
     private void OnFaceUpdated(ARFaceUpdatedEventArgs e)
     {
         if (face.leftEye != null && leftEye == null)
@@ -57,6 +62,9 @@ public class EyeSpawner : MonoBehaviour
             rightEye.SetActive(showEyes);
         }       
 
-        var tobiiPoint = Camera.main.WorldToScreenPoint(face.fixationPoint.position);
+        if (face.fixationPoint != null)
+        {
+            var tobiiPoint = Camera.main.WorldToScreenPoint(face.fixationPoint.position);
+        }
     }
 }

@@ -22,6 +22,7 @@ namespace UI.EditorUI
             trans.anchoredPosition = disabledPos;
 
             gameObject.SetActive(true);
+            trans.DOKill();
             trans.DOAnchorPos(enabledPos, tweenDuration);
             
             moveCameraStateOnEnable = moveCamera.enabled;

@@ -61,6 +61,9 @@ namespace UI.EditorUI
 
         public void OnPointerClick(PointerEventData eventData)
         {
+            if (locked || !active)
+                return;
+
             Select();
 
             foreach (var item in others)

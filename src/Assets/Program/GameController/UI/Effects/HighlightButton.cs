@@ -22,7 +22,7 @@ namespace UI.Effects
 
         private void Update()
         {
-            Color.RGBToHSV(highlight, out float h, out float s, out float v);
+            Color.RGBToHSV(startColor, out float h, out float s, out float v);
             v = Mathf.Max(v * Mathf.Sin(Time.time), 0.75f);
             highlight  = Color.HSVToRGB(h, s, v);
             

@@ -14,6 +14,7 @@ namespace UI.Effects
         public void Show()
         {
             gameObject.SetActive(true);
+            transform.DOKill();
             
             var s = DOTween.Sequence();
             s.Append(transform.DOScale(Vector3.one * blinkWidth, showDuration / 2));

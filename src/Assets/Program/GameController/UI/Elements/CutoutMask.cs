@@ -5,14 +5,23 @@ namespace UI.Elements
 {
     public class CutoutMask : Image
     {
-        public override Material materialForRendering => GenerateMaskMaterial();
+        private Material baseMaterial;
+        private Material maskMaterial;
+
+        // made again only when the base material changes, the one before destroyed
+        public override Material materialForRendering =>
+            base.materialForRendering == baseMaterial ? maskMaterial : GenerateMaskMaterial();
 
         private Material GenerateMaskMaterial()
         {
-            var newMat = new Material(base.materialForRendering);
+            if (maskMaterial != null)
+                Destroy(maskMaterial);
+
+            baseMaterial = base.materialForRendering;
+            var newMat = new Material(baseMaterial);
             newMat.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
 
-            return newMat;
+            return maskMaterial = newMat;
         }
     }
 }

@@ -21,6 +21,7 @@ namespace UI.Elements
             set
             {
                 material = value;
+                img = GetComponent<Image>();
                 img.color = material.color;
             }
         }

@@ -125,7 +125,7 @@ namespace UI.Keyboard
             Event ev = new Event();
             while (Event.PopEvent(ev))
             {
-                if (ev.isKey && ev.type == EventType.KeyDown)
+                if (ev.isKey && ev.type == EventType.KeyDown && inputField != null)
                 {
                     internalCaretPosition = inputField.caretPosition;
                 }
@@ -267,6 +267,9 @@ namespace UI.Keyboard
 
         public void MoveCaret(int value)
         {
+            if (inputField == null)
+                return;
+
             internalCaretPosition += value;
             internalCaretPosition = Mathf.Clamp(internalCaretPosition, 0, inputField.text.Length);
             inputField.caretPosition = internalCaretPosition;
