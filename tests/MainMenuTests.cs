@@ -73,6 +73,11 @@ namespace Tests
             Assert.Equal(new[] { "Project-Cat", "Project-Cat(1)", "Project-Cat(2)" },
                 Directory.GetDirectories(Projects).Select(Path.GetFileName).OrderBy(n => n).ToArray());
             Assert.Equal(Projects + "/Project-Cat(2)", Configuration.Instance.ProjectConfig.ProjectPath);
+            // a count already taken is not written over
+            Directory.Delete(Projects + "/Project-Cat(1)", true);
+            NewProject("Cat");
+            Assert.Equal(Projects + "/Project-Cat(3)", Configuration.Instance.ProjectConfig.ProjectPath);
+            Assert.Contains("Project-Cat(2)", File.ReadAllText(Projects + "/Project-Cat(2)/ProjectConfig.json"));
         }
 
         [Fact]
@@ -89,6 +94,9 @@ namespace Tests
         public void OpenProject()
         {
             NewProject("Cat");
+            Load("MainMenuV3");
+            Assert.Contains("scene: EditorV3", Do("click ProjectsTab", "click FilePreviewButton"));
+            Assert.Null(Configuration.Instance.ProjectConfig.voxelFileToLoadOnStart);
             var auto = Projects + "/Project-Cat/Autosave/";
             File.WriteAllText(auto + "newer.ebiv", Model(new Vector3Int(1, 1, 1)));
             File.WriteAllText(auto + "older.ebiv", Model(new Vector3Int(2, 2, 2)));
@@ -117,6 +125,13 @@ namespace Tests
             Assert.False(Scenes.Find("ProjectsNext").activeSelf);
             Do("click ProjectsPrev");
             Assert.Equal(new[] { "D", "C", "B" }, Titles());
+            // with no projects (none yet on a first start) the views show no page
+            Directory.Delete(Projects, true);
+            Load("MainMenuV3");
+            Assert.DoesNotContain("Error", Do("click LibraryTab"));
+            Directory.Delete(Projects, true);
+            Assert.DoesNotContain("Error", Do("click ProjectsTab"));
+            Assert.False(Scenes.Find("ProjectsNext").activeSelf);
         }
 
         [Fact]

@@ -25,7 +25,7 @@ public class Screenshot : MonoBehaviour
     private IEnumerator ScreenshotRoutine()
     {
         DateTime now = DateTime.Now;
-        string time = now.ToString("yyyy-MMM-dd-hhmmss");
+        string time = now.ToString("yyyy-MMM-dd-HHmmss");
         
         var folderPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures) + "/Eye_Build_It_Creator";
         if (!Directory.Exists(folderPath))

@@ -69,7 +69,9 @@ namespace Util {
                 m.SetSubMesh(i, submeshes[i], UnityEngine.Rendering.MeshUpdateFlags.Default);
             }
             
-            return MeshToString(m, vm.materials.ToArray(),mtlFilename, objName);
+            var obj = MeshToString(m, vm.materials.ToArray(),mtlFilename, objName);
+            Object.Destroy(m);
+            return obj;
         }
 
         /// <summary>
@@ -146,6 +148,9 @@ namespace Util {
             //assigns the combined mesh and the materials to the parent
             parentFilter.sharedMesh = new Mesh();
 			parentFilter.sharedMesh.CombineMeshes(finalCombines.ToArray(), false);
+            foreach (Mesh mesh in meshesToCombine) {
+                Object.Destroy(mesh);
+            }
             
             parentRenderer.sharedMaterials = materials.ToArray();
         }

@@ -10,6 +10,8 @@ namespace UI {
         [SerializeField] private Button btn;
         [SerializeField] private Image image;
 
+        private Sprite sprite;
+
         public void SetTitle(string s) {
             if (this.title == null) return;
             this.title.text = s;
@@ -24,7 +26,14 @@ namespace UI {
         public void SetImage(Texture2D tex) {
             if (this.image == null) return;
             var rect = new Rect(0, 0, tex.width, tex.height);
-            this.image.sprite = Sprite.Create(tex, rect, rect.center);
+            this.image.sprite = this.sprite = Sprite.Create(tex, rect, new Vector2(0.5f, 0.5f));
+        }
+
+        //the image set here was made for this preview alone
+        private void OnDestroy() {
+            if (this.sprite == null) return;
+            Destroy(this.sprite.texture);
+            Destroy(this.sprite);
         }
 		
         public Button GetOpenButton() {

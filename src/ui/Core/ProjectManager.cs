@@ -23,7 +23,9 @@ namespace UI {
         /// </summary>
         public void CreateProject() {
             //creates the project directory
-            CreateProject(modelName.text);
+            if (CreateProject(modelName.text) == "") {
+                return;
+            }
 
             //loads next scene
             SceneManager.LoadScene(sceneName);
@@ -32,7 +34,7 @@ namespace UI {
         public string CreateProjectFromModel(BackendServices.Data.Model model){
             var path = CreateProject(model.name);
             var filePath = path + "/Autosave/" + model.name + "(" + 0 + ").ebiv";
-            if (!IsInsideFolder(path + "/Autosave", filePath)) {
+            if (path == "" || !IsInsideFolder(path + "/Autosave", filePath)) {
                 throw new ArgumentException("Invalid model name");
             }
             File.WriteAllText(filePath, Util.ZipEncoder.Unzip(Convert.FromBase64String(model.content)));
@@ -59,6 +61,11 @@ namespace UI {
                 
                 if (projectCount != 0) {
                     targetProjectPath += "(" + projectCount + ")";
+                }
+
+                //a count already taken (another project beginning with this name, or one deleted before) goes on counting
+                while (Directory.Exists(targetProjectPath)) {
+                    targetProjectPath = projectPathWithoutCount + "(" + ++projectCount + ")";
                 }
                 
                 if (!Directory.Exists(targetProjectPath)) {
@@ -142,7 +149,10 @@ namespace UI {
             
             config.ProjectConfig.voxelFileToLoadOnStart = lastModified;
 
-            CopyIntoBackupFile(lastModified);
+            //a project with no saved model yet opens empty
+            if (lastModified != null) {
+                CopyIntoBackupFile(lastModified);
+            }
             Configuration.Instance.AddedVoxel = 0;
             Configuration.Instance.RemovedVoxel = 0;
             

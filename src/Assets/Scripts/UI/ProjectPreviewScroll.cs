@@ -49,7 +49,8 @@ public class ProjectPreviewScroll: MonoBehaviour
 
     public void UpdateView()
     {
-        string[] projectDirectories = Directory.GetDirectories(Application.isEditor ? Application.persistentDataPath + "/Projects" : Path.GetFullPath(".") + "/Projects");
+        // the projects folder is made here when no project was created yet
+        string[] projectDirectories = Directory.GetDirectories(Directory.CreateDirectory(Application.isEditor ? Application.persistentDataPath + "/Projects" : Path.GetFullPath(".") + "/Projects").FullName);
         configs = new List<ProjectConfig>();
 
         foreach (string dir in projectDirectories)

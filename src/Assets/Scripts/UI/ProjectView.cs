@@ -25,7 +25,8 @@ public class ProjectView : MonoBehaviour
 
     private void OnEnable()
     {
-        string[] projectDirectories = Directory.GetDirectories(Application.isEditor ? Application.persistentDataPath + "/Projects" : Path.GetFullPath(".") + "/Projects");
+        // the projects folder is made here when no project was created yet
+        string[] projectDirectories = Directory.GetDirectories(Directory.CreateDirectory(Application.isEditor ? Application.persistentDataPath + "/Projects" : Path.GetFullPath(".") + "/Projects").FullName);
         configs = new List<ProjectConfig>();
 
         foreach (string dir in projectDirectories)
@@ -36,6 +37,7 @@ public class ProjectView : MonoBehaviour
 
         configs = configs.OrderByDescending(config => File.Exists(config.ProjectPath + "/img.png") ? File.GetCreationTime(config.ProjectPath + "/img.png") : File.GetCreationTime(config.ProjectPath + "/ProjectConfig.json")).ToList();
         maxPages = Mathf.CeilToInt(configs.Count / (float)projectOnOnePage);
+        currentPage = 0;
         UpdatePageCounter();
         UpdateProjectContent();
         UpdateButtons();
@@ -117,7 +119,13 @@ public class ProjectView : MonoBehaviour
         {
             Instantiate(pageinator, pageinatorContainer.transform);
         }
-        pageinatorContainer.transform.GetChild(currentPage).GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+        // one indicator a page, the current one highlighted
+        for (int i = 0; i < pageinatorContainer.transform.childCount; i++)
+        {
+            var indicator = pageinatorContainer.transform.GetChild(i);
+            indicator.gameObject.SetActive(i < maxPages);
+            indicator.GetComponent<Image>().color = new Color(1f, 1f, 1f, i == currentPage ? 1f : 0.3f);
+        }
     }
 
     private Texture2D ReadImage(string projectPath)
