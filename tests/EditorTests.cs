@@ -57,8 +57,10 @@ namespace Tests
         public void AddToolAddsAVoxelOnTheClickedFaceInsideTheGrid()
         {
             NewProject();
+            var before = Find<MeshFilter>("VoxelMeshView(Clone)").sharedMesh;
             Click(C);
             Assert.Equal("White", Mat(V(15, 15, 14)));
+            Assert.True(before == null);
             Model(V(15, 15, 0));
             Click(V(15, 15, 0));
             Assert.Equal(1, Count());
@@ -123,6 +125,12 @@ namespace Tests
             Do("click ChangeAllToolButton");
             Click(C);
             Assert.Equal(new[] { "Blue", "Red", "Blue" }, new[] { Mat(C), Mat(V(17, 17, 15)), Mat(V(19, 15, 15)) });
+            // at another voxel scale the clicked voxel is found as well
+            Config.Settings.VoxelScale = 2;
+            Model(C, V(17, 17, 15));
+            Do("click ChangeSingleToolButton");
+            Click(V(17, 17, 15));
+            Assert.Equal(new[] { "White", "Blue" }, new[] { Mat(C), Mat(V(17, 17, 15)) });
         }
 
         [Theory]
@@ -150,6 +158,9 @@ namespace Tests
             Do("click MirrorButton");
             Assert.Equal(4, Count());
             Assert.Equal("White", Mat(V(16, 15, 14)));
+            Object.FindObjectOfType<VoxelGridController>().Mirror((int) VoxelEditor.Actions.MirrorAxis.Y);
+            Assert.Equal(8, Count());
+            Assert.Equal("White", Mat(V(16, 16, 14)));
         }
 
         [Fact]
@@ -290,6 +301,8 @@ namespace Tests
             NewProject();
             var cam = Camera.main.transform;
             var start = cam.position;
+            Do("click RotateUpButton");
+            Assert.True(cam.position.y > start.y);
             Do("click RotateLeftButton");
             Assert.NotEqual(start, cam.position);
             Assert.Equal(40, cam.position.magnitude, 3);

@@ -88,7 +88,7 @@ namespace VoxelEditor {
                 return;
             }
             
-            if (EventSystem.current.IsPointerOverGameObject(0))
+            if (EventSystem.current.IsPointerOverGameObject())
             {
                 return;
             }

@@ -82,7 +82,7 @@ namespace Util {
         private Vector3 CartesianToSphere(Vector3 card) {
             Vector3 res = new Vector3();
             res.x = card.magnitude;
-            res.y = card.x >= 0 ? Mathf.Acos(card.z/(card.z*card.z+card.x*card.x)) : 360 * Mathf.Deg2Rad - Mathf.Acos(card.z/(card.z*card.z+card.x*card.x));
+            res.y = Mathf.Acos(card.y / res.x);
             
             
             if (card.z > 0 && card.x >= 0) {

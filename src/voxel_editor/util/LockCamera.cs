@@ -97,7 +97,7 @@ namespace VoxelEditor
 
         public void MirrorAxis(Actions.MirrorAxis axis)
         {     
-            mirrorTool.MirrorXAxis();
+            mirrorTool.MirrorXAxis(axis);
         }
     }
 }

@@ -63,7 +63,7 @@ namespace UnityEngine.EventSystems
             currentSelectedGameObject = selected;
         }
 
-        public bool IsPointerOverGameObject(int pointerId) => false;
+        public bool IsPointerOverGameObject() => false;
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {

@@ -43,6 +43,10 @@ namespace Data
 
         public void UpdateMesh(VoxelGrid grid, float scale)
         {
+            // the meshes of the update before are shown no more: released
+            foreach (var list in meshs)
+            foreach (var mesh in list)
+                Object.Destroy(mesh);
             meshs = new List<List<Mesh>>();
             materials = new List<Material>();
             var parts = new Dictionary<string, Part>();

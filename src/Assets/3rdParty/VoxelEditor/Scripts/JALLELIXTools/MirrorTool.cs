@@ -12,9 +12,9 @@ namespace VoxelEditor.JALLELIXTools
         {
         }
 
-        public void MirrorXAxis()
+        public void MirrorXAxis(MirrorAxis axis)
         {
-            var action = new MirrorAction(grid, MirrorAxis.X);
+            var action = new MirrorAction(grid, axis);
             actionManager.Execute(action);
             view.CreateCubesFromVoxelGrid(grid);
         }

@@ -14,6 +14,7 @@ namespace VoxelEditor.Tutorial
         [JsonProperty] private HighlightedFace face;
 
         private IInputProvider input;
+        private Action onProviderChanged;
 
 
         private Camera mainCamera;
@@ -33,7 +34,7 @@ namespace VoxelEditor.Tutorial
             input = InputController.Instance.ActiveInputProvider;
 
             input.OnClick += TryHitSelectedPosition;
-            InputController.Instance.OnProviderChanged += () =>
+            InputController.Instance.OnProviderChanged += onProviderChanged = () =>
             {
                 if (input != null)
                 {
@@ -53,6 +54,7 @@ namespace VoxelEditor.Tutorial
         {
             controller.HighlightFace(voxelPos, HighlightedFace.NONE);
             input.OnClick -= TryHitSelectedPosition;
+            InputController.Instance.OnProviderChanged -= onProviderChanged;
             InvokeOnCompleted();
         }
 

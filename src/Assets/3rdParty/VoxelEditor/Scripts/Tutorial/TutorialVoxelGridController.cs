@@ -41,7 +41,7 @@ namespace VoxelEditor.Tutorial
                 return false;
             }
 
-            if (EventSystem.current.IsPointerOverGameObject(0))
+            if (EventSystem.current.IsPointerOverGameObject())
             {
                 return false;
             }

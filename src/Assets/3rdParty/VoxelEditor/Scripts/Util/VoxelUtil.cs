@@ -11,7 +11,8 @@ namespace VoxelEditor.Util
             Vector3 offset = 0.5f * (Vector3) Configuration.Instance.Settings.GridDimension;
             Vector3 p = pos / Configuration.Instance.Settings.VoxelScale + offset - Vector3.one / 2;
 
-            return new Vector3Int((int) p.x, (int) p.y, (int) p.z);
+            // the nearest voxel; a point halfway between two (Vector3.zero in an even grid) belongs to the lower one
+            return new Vector3Int(Mathf.CeilToInt(p.x - 0.5f), Mathf.CeilToInt(p.y - 0.5f), Mathf.CeilToInt(p.z - 0.5f));
         }
 
 
@@ -21,7 +22,7 @@ namespace VoxelEditor.Util
             var center = offset;
             center = offset;
 
-            return (Vector3) pos * Configuration.Instance.Settings.VoxelScale - center + Vector3.one / 2;
+            return ((Vector3) pos - center + Vector3.one / 2) * Configuration.Instance.Settings.VoxelScale;
         }
 
         public static bool IsValidVoxelPosition(Vector3Int pos, Vector3Int gridDimension)
