@@ -124,7 +124,7 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         // kills the running tweens of the target, without their onComplete
-        public static int DOKill(this Component target) => DOTween.running.RemoveAll(t => t is Tweener w && w.target == target);
+        public static void DOKill(this Component target) => DOTween.running.RemoveAll(t => t is Tweener w && w.target == target);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
