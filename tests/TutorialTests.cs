@@ -55,7 +55,7 @@ namespace Tests
             Do("click RemoveToolButton");
             Click(V(15, 15, 14));
             Do("menu TutorialRecorder StopRecord");
-            var recorded = new TextAsset(File.ReadAllText(Application.dataPath + "/TuttoiralTest.json"));
+            var recorded = new TextAsset(File.ReadAllText(Application.dataPath + "/TutorialTest.json"));
 
             Assert.Contains("scene: TutorialEditorV2", OpenTutorial(recorded));
             Click(C);

@@ -60,16 +60,16 @@ namespace VoxelEditor {
         protected void Start()
         {
             input = InputController.Instance.ActiveInputProvider;
-            input.OnClick += OnCick;
+            input.OnClick += OnClick;
             InputController.Instance.OnProviderChanged += () =>
             {
                 if (input != null)
                 {
-                    input.OnClick -= OnCick;
+                    input.OnClick -= OnClick;
                 }
 
                 input = InputController.Instance.ActiveInputProvider;
-                input.OnClick += OnCick;
+                input.OnClick += OnClick;
             };
             
             grid.AddVoxelUnchecked(Util.VoxelUtil.UnityPositionToVoxelPosition(Vector3.zero), config.EditorConfig.selectedMaterial);
@@ -78,7 +78,7 @@ namespace VoxelEditor {
             ChangeActivatableState();
         }
 
-        protected void OnCick(Vector2 pointerPosition)
+        protected void OnClick(Vector2 pointerPosition)
         {
             var ray =  mainCamera.ScreenPointToRay(pointerPosition);
             ChangeActivatableState();

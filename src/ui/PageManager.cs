@@ -30,9 +30,9 @@ public class PageManager : MonoBehaviour
         
         for (int i = 0; i < pages.Length; i++)
         {
-            SettingsButtonHighlight tmp = Instantiate(indicator,indicatorContainer).GetComponent<SettingsButtonHighlight>();
-            tmp.highlightGroupParent = indicatorContainer;
-            buttons.Add(tmp);
+            SettingsButtonHighlight button = Instantiate(indicator,indicatorContainer).GetComponent<SettingsButtonHighlight>();
+            button.highlightGroupParent = indicatorContainer;
+            buttons.Add(button);
         }
 
         buttons[0].IsActive = true;

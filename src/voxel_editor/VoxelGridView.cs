@@ -21,7 +21,7 @@ namespace VoxelEditor
 
         public virtual void CreateCubesFromVoxelGrid(VoxelGrid grid)
         {
-            DestoryAllCubes();
+            DestroyAllCubes();
 
             for (int x = 0; x < grid.dimension.x; x++)
             {
@@ -43,14 +43,14 @@ namespace VoxelEditor
             {
                 foreach (var mesh in voxelMesh.meshs[index])
                 {
-                    var tmp = Instantiate(voxelMeshViewPrefab, Vector3.zero, Quaternion.identity, transform);
-                    tmp.GetComponent<MeshFilter>().sharedMesh = mesh;
-                    tmp.GetComponent<MeshRenderer>().sharedMaterial = voxelMesh.materials[index];
+                    var meshView = Instantiate(voxelMeshViewPrefab, Vector3.zero, Quaternion.identity, transform);
+                    meshView.GetComponent<MeshFilter>().sharedMesh = mesh;
+                    meshView.GetComponent<MeshRenderer>().sharedMaterial = voxelMesh.materials[index];
                 }
             }
         }
 
-        private void DestoryAllCubes()
+        private void DestroyAllCubes()
         {
             foreach (Transform cube in transform)
             {
@@ -60,8 +60,8 @@ namespace VoxelEditor
 
         private void CreateCollider(Vector3 cubePos)
         {
-            var tmp = Instantiate(voxelColliderPrefab, cubePos, Quaternion.identity, transform);
-            tmp.transform.localScale *= configuration.Settings.VoxelScale;
+            var voxelCollider = Instantiate(voxelColliderPrefab, cubePos, Quaternion.identity, transform);
+            voxelCollider.transform.localScale *= configuration.Settings.VoxelScale;
         }
     }
 }

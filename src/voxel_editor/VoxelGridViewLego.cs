@@ -17,7 +17,7 @@ namespace VoxelEditor
 
         public override void CreateCubesFromVoxelGrid(VoxelGrid grid)
         {
-            DestoryAllCubes();
+            DestroyAllCubes();
 
             for (int x = 0; x < grid.dimension.x; x++)
             {
@@ -43,7 +43,7 @@ namespace VoxelEditor
             }
         }
 
-        private void DestoryAllCubes()
+        private void DestroyAllCubes()
         {
             foreach (Transform cube in transform)
             {
@@ -53,8 +53,8 @@ namespace VoxelEditor
 
         private void CreateCollider(Vector3 cubePos)
         {
-            var tmp = Instantiate(voxelColliderPrefab, cubePos, Quaternion.identity, transform);
-            tmp.transform.localScale *= configuration.Settings.VoxelScale;
+            var voxelCollider = Instantiate(voxelColliderPrefab, cubePos, Quaternion.identity, transform);
+            voxelCollider.transform.localScale *= configuration.Settings.VoxelScale;
         }
     }
 }

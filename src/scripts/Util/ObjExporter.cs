@@ -7,7 +7,7 @@ using UnityEngine.Rendering;
 
 namespace Util {
     /// <summary>
-    /// Provides methods to export <see cref="VoxelModel"/>s into an obj file.
+    /// Provides methods to export <see cref="VoxelMesh"/>s into an obj file.
     /// </summary>
     public static class ObjExporter {
         
@@ -15,7 +15,7 @@ namespace Util {
         /// Converts the given <see cref="VoxelMesh"/> to an obj file and returns it as string.
         /// </summary>
         /// <param name="vm">The <see cref="VoxelMesh"/> to convert.</param>
-        /// <param name="mtlFilename">The filename of the .mtl file associated with the <see cref="VoxelModel"/>.</param>
+        /// <param name="mtlFilename">The filename of the .mtl file associated with the <see cref="VoxelMesh"/>.</param>
         /// <param name="objName">The name of the obj used.</param>
         /// <returns>Returns the obj file as string.</returns>
         public static string VoxelMeshToObj(VoxelMesh vm, string mtlFilename, string objName) {
@@ -86,10 +86,10 @@ namespace Util {
 
             List<Material> materials = new List<Material>();
             //gets the materials from all renderers
-            foreach (Renderer renderer1 in renderers) {
-                if (renderer1.transform == gameObject.transform) continue;
+            foreach (Renderer renderer in renderers) {
+                if (renderer.transform == gameObject.transform) continue;
                 
-                foreach (Material material in renderer1.sharedMaterials) {
+                foreach (Material material in renderer.sharedMaterials) {
                     if (!materials.Contains(material)) {
                         materials.Add(material);
                     }
@@ -104,13 +104,13 @@ namespace Util {
 
                     if (meshFilter.transform == gameObject.transform) continue;
                     
-                    Renderer renderer2 = meshFilter.GetComponent<Renderer>();
-                    if (renderer2 == null) {
+                    Renderer renderer = meshFilter.GetComponent<Renderer>();
+                    if (renderer == null) {
                         Debug.LogError(meshFilter.name + " has no MeshRenderer");
                         continue;
                     }
                     
-                    Material[] sharedMaterials = renderer2.sharedMaterials;
+                    Material[] sharedMaterials = renderer.sharedMaterials;
 
                     for (int materialIndex = 0; materialIndex < sharedMaterials.Length; materialIndex++) {
                         //ignores all meshes that have not the material we want

@@ -79,18 +79,18 @@ namespace Util {
             return res;
         }
 
-        private Vector3 CartesianToSphere(Vector3 card) {
+        private Vector3 CartesianToSphere(Vector3 cartesian) {
             Vector3 res = new Vector3();
-            res.x = card.magnitude;
-            res.y = Mathf.Acos(card.y / res.x);
+            res.x = cartesian.magnitude;
+            res.y = Mathf.Acos(cartesian.y / res.x);
             
             
-            if (card.z > 0 && card.x >= 0) {
-                res.z = Mathf.Atan(card.x / card.z);
-            } else if (card.z > 0 && card.x < 0) {
-                res.z = Mathf.Atan(card.x / card.z) + Mathf.PI * 2;
+            if (cartesian.z > 0 && cartesian.x >= 0) {
+                res.z = Mathf.Atan(cartesian.x / cartesian.z);
+            } else if (cartesian.z > 0 && cartesian.x < 0) {
+                res.z = Mathf.Atan(cartesian.x / cartesian.z) + Mathf.PI * 2;
             } else {
-                res.z = Mathf.Atan(card.x / card.z) + Mathf.PI ;
+                res.z = Mathf.Atan(cartesian.x / cartesian.z) + Mathf.PI ;
             }
             
             return res;

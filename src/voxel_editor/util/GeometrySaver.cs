@@ -51,8 +51,8 @@ namespace VoxelEditor.Util
 
             if (showDialog)
             {
-                UI.Dialogs.Dialog ok = new UI.Dialogs.Dialog(UI.Dialogs.DialogType.INFORMATION , UI.Dialogs.DialogButtonType.OK);
-                ok.ShowDialog("Saved", "Saved successfully",false);
+                UI.Dialogs.Dialog dialog = new UI.Dialogs.Dialog(UI.Dialogs.DialogType.INFORMATION , UI.Dialogs.DialogButtonType.OK);
+                dialog.ShowDialog("Saved", "Saved successfully",false);
             }
         }
 

@@ -97,7 +97,7 @@ namespace VoxelEditor
 
         public void MirrorAxis(Actions.MirrorAxis axis)
         {     
-            mirrorTool.MirrorXAxis(axis);
+            mirrorTool.Mirror(axis);
         }
     }
 }

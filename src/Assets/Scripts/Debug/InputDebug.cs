@@ -8,7 +8,7 @@ public class InputDebug : MonoBehaviour
     [SerializeField] private TMP_Text debugText;
     private IInputProvider inputProvider;
     private DateTime lastClickTime;
-    private Vector2 lastClickPositon;
+    private Vector2 lastClickPosition;
     private DateTime lastPressTime;
     private Vector2 lastPressPosition;
     private DateTime lastChangedTime;
@@ -41,11 +41,11 @@ public class InputDebug : MonoBehaviour
         inputProvider.OnPress += Press;
     }
 
-    private void Changed(Vector2 arg1, Vector2 arg2)
+    private void Changed(Vector2 oldPosition, Vector2 newPosition)
     {
         lastChangedTime = DateTime.Now;
-        lastChangedPositionOld = arg1;
-        lastChangedPositionNew = arg2;
+        lastChangedPositionOld = oldPosition;
+        lastChangedPositionNew = newPosition;
     }
 
     private void Release(Vector2 pos)
@@ -58,7 +58,7 @@ public class InputDebug : MonoBehaviour
     {       
         debugText.text = "";
         debugText.text += "Current Position: " + inputProvider.Position + "\n";
-        debugText.text += "Last Click Position: " + lastClickPositon + "\n";
+        debugText.text += "Last Click Position: " + lastClickPosition + "\n";
         debugText.text += "Time since last Click: " + (DateTime.Now - lastClickTime) + "\n";
         debugText.text += "Last Press Position: " + lastPressPosition + "\n";
         debugText.text += "Time since last Press: " + (DateTime.Now - lastPressTime) + "\n";
@@ -69,7 +69,7 @@ public class InputDebug : MonoBehaviour
     private void Click(Vector2 pos)
     {
         lastClickTime = DateTime.Now;
-        lastClickPositon = pos;
+        lastClickPosition = pos;
     }
 
     private void Press(Vector2 pos)

@@ -95,16 +95,16 @@ public class OnlineProjectPreview : MonoBehaviour
                 }
 
                 Model model = models[x * projectsInRow + j];
-                FilePreview binFilePreview = Instantiate(filePreview, Vector3.zero, Quaternion.identity, rowObj.transform)
+                FilePreview preview = Instantiate(filePreview, Vector3.zero, Quaternion.identity, rowObj.transform)
                     .GetComponent<FilePreview>();
-                binFilePreview.SetTitle(model.name);
+                preview.SetTitle(model.name);
 
                 if (!string.IsNullOrEmpty(model.previewImgUrl))
                 {
-                    binFilePreview.SetImage(ReadImage(model.previewImgUrl));
+                    preview.SetImage(ReadImage(model.previewImgUrl));
                 }
 
-                binFilePreview.GetOpenButton().onClick.AddListener(() =>
+                preview.GetOpenButton().onClick.AddListener(() =>
                 {
                     string projectPath = projectManager.CreateProjectFromModel(model);
                     projectManager.OpenProject(projectPath);

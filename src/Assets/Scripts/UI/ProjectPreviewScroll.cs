@@ -92,19 +92,19 @@ public class ProjectPreviewScroll: MonoBehaviour
                 }
 
                 ProjectConfig config = configs[x * projectsInRow + j];
-                FilePreview binFilePreview = Instantiate(filePreview, Vector3.zero, Quaternion.identity, rowObj.transform).GetComponent<FilePreview>();
-                binFilePreview.SetTitle(config.ModelName);
+                FilePreview preview = Instantiate(filePreview, Vector3.zero, Quaternion.identity, rowObj.transform).GetComponent<FilePreview>();
+                preview.SetTitle(config.ModelName);
 
-                binFilePreview.GetOpenButton().onClick.AddListener(() =>
+                preview.GetOpenButton().onClick.AddListener(() =>
                 {
                     projectManager.OpenProject(config.ProjectPath);
                 });
                 if (File.Exists(config.ProjectPath + "/img.png"))
                 {
-                    binFilePreview.SetImage(ReadImage(config.ProjectPath));
+                    preview.SetImage(ReadImage(config.ProjectPath));
                 }
 
-                binFilePreview.SetDate(File.GetCreationTime(config.ProjectPath + "/ProjectConfig.json"));
+                preview.SetDate(File.GetCreationTime(config.ProjectPath + "/ProjectConfig.json"));
             }
         }
     }

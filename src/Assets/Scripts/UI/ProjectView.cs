@@ -58,19 +58,19 @@ public class ProjectView : MonoBehaviour
             }
 
             ProjectConfig config = configs[currentPage * projectOnOnePage + i];
-            FilePreview binFilePreview = Instantiate(bibCard, Vector3.zero, Quaternion.identity, cardContainer.transform).GetComponent<FilePreview>();
-            binFilePreview.SetTitle(config.ModelName);
+            FilePreview preview = Instantiate(bibCard, Vector3.zero, Quaternion.identity, cardContainer.transform).GetComponent<FilePreview>();
+            preview.SetTitle(config.ModelName);
 
-            binFilePreview.GetOpenButton().onClick.AddListener(() =>
+            preview.GetOpenButton().onClick.AddListener(() =>
             {
                 projectManager.OpenProject(config.ProjectPath);
             });
             if (File.Exists(config.ProjectPath + "/img.png"))
             {
-                binFilePreview.SetImage(ReadImage(config.ProjectPath));
+                preview.SetImage(ReadImage(config.ProjectPath));
             }
 
-            binFilePreview.SetDate(File.GetCreationTime(config.ProjectPath + "/ProjectConfig.json"));
+            preview.SetDate(File.GetCreationTime(config.ProjectPath + "/ProjectConfig.json"));
         }
     }
 

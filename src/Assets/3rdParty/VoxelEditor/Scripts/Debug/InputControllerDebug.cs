@@ -7,7 +7,7 @@ namespace VoxelEditor.JALLELIXDebug
         void Start()
         {
             Debug.Log("ActiveInputProvider: " + TalreVan.InputController.Instance.ActiveInputProvider);
-            TalreVan.InputController.Instance.OnFocusChanged += (o, o1) => { Debug.Log($"Focus changed from {o} to {o1}"); };
+            TalreVan.InputController.Instance.OnFocusChanged += (from, to) => { Debug.Log($"Focus changed from {from} to {to}"); };
         }
     }
 }

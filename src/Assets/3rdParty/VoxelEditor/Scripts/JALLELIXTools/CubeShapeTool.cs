@@ -20,15 +20,15 @@ namespace VoxelEditor.JALLELIXTools
                 return;
             }
 
-            var d = Configuration.Instance.EditorConfig.cubeShapeDiameter;
+            var diameter = Configuration.Instance.EditorConfig.cubeShapeDiameter;
 
             var pos = VoxelUtil.UnityPositionToVoxelPosition(
-                hit.transform.position + hit.normal * Mathf.CeilToInt(d / 2f));
+                hit.transform.position + hit.normal * Mathf.CeilToInt(diameter / 2f));
 
             if (VoxelUtil.IsValidVoxelPosition(pos, config.Settings.GridDimension) && IsValidNormal(hit.normal))
             {
                 PlaySound(SoundType.ADD_VOXEL);
-                CreateCube(pos, d);
+                CreateCube(pos, diameter);
             }
         }
 

@@ -12,7 +12,7 @@ namespace VoxelEditor.JALLELIXTools
         {
         }
 
-        public void MirrorXAxis(MirrorAxis axis)
+        public void Mirror(MirrorAxis axis)
         {
             var action = new MirrorAction(grid, axis);
             actionManager.Execute(action);

@@ -19,14 +19,14 @@ namespace VoxelEditor.JALLELIXTools
                 return;
             }
 
-            var radi = Configuration.Instance.EditorConfig.sphereShapeRadius;
+            var radius = Configuration.Instance.EditorConfig.sphereShapeRadius;
 
-            var pos = VoxelUtil.UnityPositionToVoxelPosition(hit.transform.position + hit.normal * (radi + 1));
+            var pos = VoxelUtil.UnityPositionToVoxelPosition(hit.transform.position + hit.normal * (radius + 1));
 
             if (VoxelUtil.IsValidVoxelPosition(pos, config.Settings.GridDimension) && IsValidNormal(hit.normal))
             {
                 PlaySound(SoundType.ADD_VOXEL);
-                CreateSphere(pos, radi);
+                CreateSphere(pos, radius);
             }
         }
 

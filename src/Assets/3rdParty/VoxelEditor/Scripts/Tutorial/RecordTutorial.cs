@@ -70,7 +70,7 @@ namespace VoxelEditor.Tutorial
             {
                 TypeNameHandling = TypeNameHandling.All
             });
-            File.WriteAllText(Application.dataPath + "/TuttoiralTest.json", str);
+            File.WriteAllText(Application.dataPath + "/TutorialTest.json", str);
         }
     }
 }

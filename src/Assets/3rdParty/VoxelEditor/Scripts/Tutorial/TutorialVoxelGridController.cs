@@ -24,7 +24,7 @@ namespace VoxelEditor.Tutorial
         public void ValidClick(
             Vector2 pointerPos)
         {
-            OnCick(pointerPos);
+            OnClick(pointerPos);
         }
 
         public bool IsValidVoxelClick(Vector2 pointerPos, out Vector3 hitPos, out Vector3 hitNormal)
