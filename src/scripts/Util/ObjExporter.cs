@@ -29,7 +29,6 @@ namespace Util {
             List<Vector2> uvs = new List<Vector2>();
             List<SubMeshDescriptor> submeshes = new List<SubMeshDescriptor>();
             
-            int totalSubMeshCount = 0;
             int previousTrianglesLength = 0;
             
             for (int i = 0; i < vm.meshs.Count; i++) {
@@ -56,7 +55,6 @@ namespace Util {
 
                 var submesh = new UnityEngine.Rendering.SubMeshDescriptor(previousTrianglesLength, subTriangles.Count, MeshTopology.Triangles);
                 submeshes.Add(submesh);
-                totalSubMeshCount++;
             }
             
             m.vertices = vertices.ToArray();

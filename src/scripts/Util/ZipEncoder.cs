@@ -18,8 +18,7 @@ namespace Util {
             using (GZipStream gzipStream = new GZipStream(outGoingGzipOutputStream, CompressionMode.Compress))
                 inComingDataStream.CopyTo(gzipStream);
             
-            var bytes = outGoingGzipOutputStream.ToArray();
-            return bytes;
+            return outGoingGzipOutputStream.ToArray();
         }
 
         /// <summary>
@@ -35,8 +34,7 @@ namespace Util {
                 gs.Dispose();
             }
             
-            var bytes = mso.ToArray();
-            return Encoding.UTF8.GetString(bytes);
+            return Encoding.UTF8.GetString(mso.ToArray());
  
         }
 

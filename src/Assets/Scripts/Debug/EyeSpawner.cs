@@ -55,7 +55,7 @@ public class EyeSpawner : MonoBehaviour
             rightEye.SetActive(false);
         }
 
-        var showEyes = (face.trackingState == TrackingState.Tracking && ARSession.state > ARSessionState.Ready) ? true : false;
+        var showEyes = face.trackingState == TrackingState.Tracking && ARSession.state > ARSessionState.Ready;
         if (leftEye && rightEye)
         {
             leftEye.SetActive(showEyes);

@@ -27,18 +27,15 @@ namespace UI.Keyboard
 
             Sequence seq = DOTween.Sequence();
 
-            RectTransform t = transform as RectTransform;
-
-            seq.Append(t.DOScale(Vector3.one * (1 - strength), duration / 2));
-            seq.Append(t.DOScale(Vector3.one, duration / 2));
+            seq.Append(transform.DOScale(Vector3.one * (1 - strength), duration / 2));
+            seq.Append(transform.DOScale(Vector3.one, duration / 2));
         }
 
         public void Press()
         {
             if (!pressed)
             {
-                RectTransform t = transform as RectTransform;
-                t.DOScale(Vector3.one * (1 - strength), duration / 2);
+                transform.DOScale(Vector3.one * (1 - strength), duration / 2);
             }
 
             pressed = true;
@@ -48,8 +45,7 @@ namespace UI.Keyboard
         {
             if (pressed)
             {
-                RectTransform t = transform as RectTransform;
-                t.DOScale(Vector3.one, duration / 2);
+                transform.DOScale(Vector3.one, duration / 2);
             }
 
             pressed = false;

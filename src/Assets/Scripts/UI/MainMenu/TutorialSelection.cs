@@ -38,7 +38,7 @@ namespace UI.MainMenu
             {
                 tutorials[i] = JsonConvert.DeserializeObject<VoxelEditor.Tutorial.CompositeTask>(tutorialFiles[i].text, new JsonSerializerSettings() { TypeNameHandling = TypeNameHandling.All});
             }
-            maxPages = Mathf.CeilToInt((float)tutorials.Length / (float)projectOnOnePage);
+            maxPages = Mathf.CeilToInt((float)tutorials.Length / projectOnOnePage);
             UpdatePageCounter();
             UpdateProjectContent();
             UpdateButtons();

@@ -18,9 +18,7 @@ namespace VoxelEditor.Util
 
         public static Vector3 VoxelPositionToUnityPosition(Vector3Int pos)
         {
-            Vector3 offset = 0.5f * (Vector3) Configuration.Instance.Settings.GridDimension;
-            var center = offset;
-            center = offset;
+            Vector3 center = 0.5f * (Vector3) Configuration.Instance.Settings.GridDimension;
 
             return ((Vector3) pos - center + Vector3.one / 2) * Configuration.Instance.Settings.VoxelScale;
         }

@@ -41,9 +41,9 @@ namespace UI.Elements
             var parentWidth = rectTransform.rect.width;
             var parentHeight = rectTransform.rect.height;
 
-            var cellWidth = parentWidth / (float)columns - (spacing.x / (float)columns) * (columns - 1) -
+            var cellWidth = parentWidth / columns - (spacing.x / columns) * (columns - 1) -
                             (padding.right / (float)columns) - (padding.left / (float)columns);
-            var cellHeight = parentHeight / (float)rows - (spacing.y / (float)rows) * (rows - 1) -
+            var cellHeight = parentHeight / rows - (spacing.y / rows) * (rows - 1) -
                              (padding.top / (float)rows) - (padding.bottom / (float)rows);
 
             cellSize.x = fitX ? cellWidth : cellSize.x;

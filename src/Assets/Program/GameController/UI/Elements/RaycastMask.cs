@@ -20,7 +20,7 @@ namespace UI.Elements
             sprite = image.sprite;
 
             var rectTransform = (RectTransform)transform;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)transform, sp, eventCamera, out var localPoint);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, sp, eventCamera, out var localPoint);
 
             var p = new Vector2(
                 localPoint.x + rectTransform.pivot.x * rectTransform.rect.width,
